@@ -1,0 +1,68 @@
+using System;
+using Verse;
+using RimWorld;
+using UnityEngine;
+
+namespace Ageinator
+{
+    public class Projectile_AgeinatorBulletLite : Bullet
+    {
+        public ThingDef_AgeinatorBulletLite Def
+        {
+            get
+            {
+                return this.def as ThingDef_AgeinatorBulletLite;
+            }
+        }
+
+        protected override void Impact(Thing hitThing)
+        {
+            base.Impact(hitThing);
+
+            if (Def != null && hitThing != null && hitThing is Pawn pawn)
+            {
+                float num = Rand.Value;
+                if (num <= Def.AddHediffChance)
+                {
+                    Messages.Message("AgeinatorBulletLite_SuccessMessage".Translate(launcher.Label, pawn.Label), MessageSound.Standard);
+                    pawn.ageTracker.AgeBiologicalTicks += 36000000L;
+                    if ((pawn.ageTracker.AgeBiologicalTicks >= 288000000L))
+                    {
+                        Hediff hediff_AgeingLock = HediffMaker.MakeHediff(Def.HediffToAdd, pawn);
+                        pawn.health.AddHediff(hediff_AgeingLock);
+                    }
+                    if ((pawn.ageTracker.AgeBiologicalTicks >= 324000000L))
+                    {
+                        Hediff hediffAgeingLock = pawn?.health?.hediffSet?.GetFirstHediffOfDef(Def.HediffToAdd);
+                        float randomSeverityIncrease = Rand.Range(0.15f, 0.3f);
+                        hediffAgeingLock.Severity += randomSeverityIncrease;
+                        Hediff hediffCataract = HediffMaker.MakeHediff(HediffDefOf.Cataract, pawn);
+                        pawn.health.AddHediff(hediffCataract);
+                    }
+                    if ((pawn.ageTracker.AgeBiologicalTicks >= 360000000L))
+                    {
+                        Hediff hediffAgeingLock = pawn?.health?.hediffSet?.GetFirstHediffOfDef(Def.HediffToAdd);
+                        float randomSeverityIncrease = Rand.Range(0.15f, 0.3f);
+                        hediffAgeingLock.Severity += randomSeverityIncrease;
+                        Hediff hediffMalnutrition = HediffMaker.MakeHediff(HediffDefOf.Malnutrition, pawn);
+                        pawn.health.AddHediff(hediffMalnutrition);
+                        Hediff hediffHediffHypothermia = HediffMaker.MakeHediff(HediffDefOf.Hypothermia, pawn);
+                        pawn.health.AddHediff(hediffHediffHypothermia);
+                    }
+                    if ((pawn.ageTracker.AgeBiologicalTicks >= 396000000L))
+                    {
+                        Hediff hediffAgeingLock = pawn?.health?.hediffSet?.GetFirstHediffOfDef(Def.HediffToAdd);
+                        float randomSeverityIncrease = Rand.Range(0.15f, 0.3f);
+                        hediffAgeingLock.Severity += randomSeverityIncrease;
+                        Hediff hediffBloodLoss = HediffMaker.MakeHediff(HediffDefOf.BloodLoss, pawn);
+                        pawn.health.AddHediff(hediffBloodLoss);
+                    }
+                }
+                else
+                {
+                    MoteMaker.ThrowText(hitThing.PositionHeld.ToVector3(), hitThing.MapHeld, "AgeinatorBulletLite_FailureMote".Translate(Def.AddHediffChance), 12f);
+                }
+            }
+        }
+    }
+}
