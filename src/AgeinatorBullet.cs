@@ -21,8 +21,7 @@ namespace Ageinator
 
             if (Def != null && hitThing != null && hitThing is Pawn pawn)
             {
-                float num = Rand.Value;
-                if (num <= Def.AddHediffChance)
+                if (Rand.Value <= Def.AddHediffChance)
                 {
                     Messages.Message("AgeinatorBullet_SuccessMessage".Translate(launcher.Label, pawn.Label), MessageSound.Standard);
                     Hediff hediffAgeingLock = pawn?.health?.hediffSet?.GetFirstHediffOfDef(Def.HediffToAdd);

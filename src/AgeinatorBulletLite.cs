@@ -21,8 +21,7 @@ namespace Ageinator
 
             if (Def != null && hitThing != null && hitThing is Pawn pawn)
             {
-                float num = Rand.Value;
-                if (num <= Def.AddHediffChance)
+                if (Rand.Value <= Def.AddHediffChance)
                 {
                     Messages.Message("AgeinatorBulletLite_SuccessMessage".Translate(launcher.Label, pawn.Label), MessageSound.Standard);
                     pawn.ageTracker.AgeBiologicalTicks += 36000000L;

@@ -20,8 +20,7 @@ namespace Ageinator
 
             if (Def != null && hitThing != null && hitThing is Pawn pawn)
             {
-                float num = Rand.Value;
-                if (num <= Def.AddHediffChance)
+                if (Rand.Value <= Def.AddHediffChance)
                 {
                     Messages.Message("DeAgeinatorBullet_SuccessMessage".Translate(launcher.Label, pawn.Label), MessageSound.Standard);
                     Hediff hediffToRemove = pawn?.health?.hediffSet?.GetFirstHediffOfDef(Def.HediffToRemove);
