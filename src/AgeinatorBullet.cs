@@ -24,11 +24,11 @@ namespace Ageinator
                 if (Rand.Value <= Def.AddHediffChance)
                 {
                     Messages.Message("AgeinatorBullet_SuccessMessage".Translate(launcher.Label, pawn.Label), MessageSound.Standard);
-                    Hediff hediffAgeingLock = pawn?.health?.hediffSet?.GetFirstHediffOfDef(Def.HediffToAdd);
+                    Hediff hediffToAdd = pawn?.health?.hediffSet?.GetFirstHediffOfDef(Def.HediffToAdd);
                     float randomSeverityIncrease = Rand.Range(0.15f, 0.3f);
-                    if (hediffAgeingLock!=null)
+                    if (hediffToAdd!=null)
                     {
-                        hediffAgeingLock.Severity += randomSeverityIncrease;
+                        hediffToAdd.Severity += randomSeverityIncrease;
                     }
                     else
                     {

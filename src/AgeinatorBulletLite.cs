@@ -27,32 +27,32 @@ namespace Ageinator
                     pawn.ageTracker.AgeBiologicalTicks += 36000000L;
                     if ((pawn.ageTracker.AgeBiologicalTicks >= 288000000L))
                     {
-                        Hediff hediff_AgeingLock = HediffMaker.MakeHediff(Def.HediffToAdd, pawn);
-                        pawn.health.AddHediff(hediff_AgeingLock);
+                        Hediff hediffToAdd = HediffMaker.MakeHediff(Def.HediffToAdd, pawn);
+                        pawn.health.AddHediff(hediffToAdd);
                     }
                     if ((pawn.ageTracker.AgeBiologicalTicks >= 324000000L))
                     {
-                        Hediff hediffAgeingLock = pawn?.health?.hediffSet?.GetFirstHediffOfDef(Def.HediffToAdd);
+                        Hediff hediffToAdd = pawn?.health?.hediffSet?.GetFirstHediffOfDef(Def.HediffToAdd);
                         float randomSeverityIncrease = Rand.Range(0.15f, 0.3f);
-                        hediffAgeingLock.Severity += randomSeverityIncrease;
+                        hediffToAdd.Severity += randomSeverityIncrease;
                         Hediff hediffCataract = HediffMaker.MakeHediff(HediffDefOf.Cataract, pawn);
                         pawn.health.AddHediff(hediffCataract);
                     }
                     if ((pawn.ageTracker.AgeBiologicalTicks >= 360000000L))
                     {
-                        Hediff hediffAgeingLock = pawn?.health?.hediffSet?.GetFirstHediffOfDef(Def.HediffToAdd);
+                        Hediff hediffToAdd = pawn?.health?.hediffSet?.GetFirstHediffOfDef(Def.HediffToAdd);
                         float randomSeverityIncrease = Rand.Range(0.15f, 0.3f);
-                        hediffAgeingLock.Severity += randomSeverityIncrease;
+                        hediffToAdd.Severity += randomSeverityIncrease;
                         Hediff hediffMalnutrition = HediffMaker.MakeHediff(HediffDefOf.Malnutrition, pawn);
                         pawn.health.AddHediff(hediffMalnutrition);
-                        Hediff hediffHediffHypothermia = HediffMaker.MakeHediff(HediffDefOf.Hypothermia, pawn);
-                        pawn.health.AddHediff(hediffHediffHypothermia);
+                        Hediff hediffHypothermia = HediffMaker.MakeHediff(HediffDefOf.Hypothermia, pawn);
+                        pawn.health.AddHediff(hediffHypothermia);
                     }
                     if ((pawn.ageTracker.AgeBiologicalTicks >= 396000000L))
                     {
-                        Hediff hediffAgeingLock = pawn?.health?.hediffSet?.GetFirstHediffOfDef(Def.HediffToAdd);
+                        Hediff hediffToAdd = pawn?.health?.hediffSet?.GetFirstHediffOfDef(Def.HediffToAdd);
                         float randomSeverityIncrease = Rand.Range(0.15f, 0.3f);
-                        hediffAgeingLock.Severity += randomSeverityIncrease;
+                        hediffToAdd.Severity += randomSeverityIncrease;
                         Hediff hediffBloodLoss = HediffMaker.MakeHediff(HediffDefOf.BloodLoss, pawn);
                         pawn.health.AddHediff(hediffBloodLoss);
                     }
